@@ -1,0 +1,13 @@
+namespace Models
+{
+    public class HospitalMeg
+    {
+        public int Id { get; set; }
+        public string Description { get; set; }
+        public int InUser { get; set; }
+        public string InTime { get; set; }
+        public string IsUse { get; set; }
+        public string B1 { get; set; }
+        public string B2 { get; set; }
+    }
+}
