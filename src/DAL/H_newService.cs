@@ -372,9 +372,9 @@ namespace DAL
         {
             try
             {
-                // GetInTime is a database function that must exist on the server; its result
+                // dbo.GetInTime is a database function that must exist on the server; its result
                 // replaces the raw InTime column under the same name.
-                string strSql = "SELECT Id,Title,(select GetInTime(InTime)) as InTime FROM H_new where IsNew=@IsNew";
+                string strSql = "SELECT Id,Title,(select dbo.GetInTime(InTime)) as InTime FROM H_new where IsNew=@IsNew";
                 // A null isNew is sent as DBNull, and IsNew = NULL matches no row in SQL, so a
                 // null argument gives an empty table.
                 SqlParameter[] values = { new SqlParameter("@IsNew", (object)isNew ?? DBNull.Value) };
