@@ -44,6 +44,7 @@ public sealed class TdsServer : IDisposable
     void Serve(TcpClient client)
     {
         var session = new Session();
+        client.NoDelay = true;
         using (client)
         using (var stream = client.GetStream())
         {
@@ -91,8 +92,7 @@ public sealed class TdsServer : IDisposable
         {
             int n = Math.Min(PacketSize - 8, reply.Length - offset);
             bool last = offset + n == reply.Length;
-            s.Write([0x04, (byte)(last ? 1 : 0), (byte)((n + 8) >> 8), (byte)(n + 8), 0, 0, id++, 0]);
-            s.Write(reply, offset, n);
+            s.Write([0x04, (byte)(last ? 1 : 0), (byte)((n + 8) >> 8), (byte)(n + 8), 0, 0, id++, 0, .. reply.AsSpan(offset, n)]);
             offset += n;
         } while (offset < reply.Length);
         s.Flush();
