@@ -159,7 +159,7 @@ public sealed class Engine
     {
         bool function = tokens[1].Is("FUNCTION");
         int i = 2;
-        if (tokens[i].Is("dbo") && tokens[i + 1].Text == ".") i += 2;
+        if (IsDbo(tokens, i)) i += 2;
         string name = tokens[i++].Text;
         if (procedures.ContainsKey(name) || functions.ContainsKey(name))
             throw new SqlError(2714, $"There is already an object named '{name}' in the database.");
@@ -187,6 +187,9 @@ public sealed class Engine
             procedures[name] = new Procedure(name, parameters, body);
         }
     }
+
+    static bool IsDbo(List<Tok> tokens, int i) =>
+        i + 2 < tokens.Count && tokens[i].Type == T.Word && NoCase.Equals(tokens[i].Text, "dbo") && tokens[i + 1].Text == ".";
 
     static List<Tok> Trim(List<Tok> tokens)
     {
@@ -345,6 +348,17 @@ public sealed class Engine
                     sql.Add(t.Text);
                     continue;
             }
+            if (IsDbo(st, i)) // dbo.name is name, and dbo.function(...) its inlined body
+            {
+                i++;
+                if (i + 2 < st.Count && st[i + 2].Text == "(" && functions.TryGetValue(st[i + 1].Text, out var f))
+                {
+                    int close = Close(st, i + 2);
+                    sql.Add(Translate(Inline(f, Split(st[(i + 3)..close], ","), st[i + 1].Text), scope, binds));
+                    i = close;
+                }
+                continue;
+            }
             if (t.Quoted)
             {
                 sql.Add('"' + t.Text.Replace("\"", "\"\"") + '"');
@@ -352,15 +366,6 @@ public sealed class Engine
             }
             switch (t.Text.ToUpperInvariant())
             {
-                case "DBO" when i + 2 < st.Count && st[i + 1].Text == ".":
-                    i++;
-                    if (i + 2 < st.Count && st[i + 2].Text == "(" && functions.TryGetValue(st[i + 1].Text, out var f))
-                    {
-                        int close = Close(st, i + 2);
-                        sql.Add(Translate(Inline(f, Split(st[(i + 3)..close], ","), st[i + 1].Text), scope, binds));
-                        i = close;
-                    }
-                    continue;
                 case "TOP" when i > 0 && (st[i - 1].Is("SELECT") || st[i - 1].Is("DISTINCT")):
                     if (st[i + 1].Text == "(")
                     {
