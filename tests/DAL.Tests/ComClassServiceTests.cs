@@ -48,7 +48,7 @@ public class ComClassServiceTests : DatabaseTest
     public void StatisticsAndUserScope()
     {
         var user = HospitalUserService.InsertHospitalUser(new HospitalUser { UserName = "editor", Pwd = "pw", LoginNum = 0, LastLoginTime = "2020-01-01", IsUse = "1", B1 = "3,5", B2 = "" });
-        var offices = Offices("statistics", user.Id, "统计一", "统计二");
+        var offices = Offices("statistics", user.Id, "统计一", "统计二").Concat(Offices("statistics", 0, "他人录入")).ToList();
 
         var figures = ComClassService.StatisticsFirstPage().Select("Id = " + user.Id).Single();
         Assert.Equal(("editor", 2, 0), (figures["UserName"], figures["H_Offic"], figures["Doctors"]));

@@ -154,7 +154,8 @@ public class ServiceTests : DatabaseTest
         Assert.Equal(1, ImportantCaseService.ModifyImportantCase(item));
         var listed = RowOf(ImportantCaseService.GetAllImportantCasesDS(), item.Id);
         Assert.Equal(("疑难病例", "2019-12-31"), (listed["ITitle"], listed["InTime"]));
-        Assert.Equal("疑难病例", RowOf(ImportantCaseService.GetAllImportantCasesDS(5), item.Id)["ITitle"]);
+        Assert.Equal("疑难病例", RowOf(ImportantCaseService.GetAllImportantCasesDS(1), item.Id)["ITitle"]);
+        Assert.Empty(ImportantCaseService.GetAllImportantCasesDS(0).Tables[0].Rows);
 
         Assert.Equal(1, ImportantCaseService.DeleteImportantCase(item));
         Assert.DoesNotContain(ImportantCaseService.GetAllImportantCases(), c => c.Id == item.Id);
@@ -196,7 +197,8 @@ public class ServiceTests : DatabaseTest
         Assert.Equal(1, ScienceFieldService.ModifyScienceField(field));
         var listed = RowOf(ScienceFieldService.GetAllScienceFieldsDS(), field.Id);
         Assert.Equal(("心血管病", "2021-07-08"), (listed["FTitle"], listed["InTime"]));
-        Assert.Equal("心血管病", RowOf(ScienceFieldService.GetAllScienceFieldsDS(5), field.Id)["FTitle"]);
+        Assert.Equal("心血管病", RowOf(ScienceFieldService.GetAllScienceFieldsDS(1), field.Id)["FTitle"]);
+        Assert.Empty(ScienceFieldService.GetAllScienceFieldsDS(0).Tables[0].Rows);
 
         Assert.Equal(1, ScienceFieldService.DeleteScienceField(field));
         Assert.Null(ScienceFieldService.GetScienceFieldById(field.Id));
@@ -211,7 +213,8 @@ public class ServiceTests : DatabaseTest
         Assert.Equal(1, ScienceService.ModifyScience(article));
         var listed = RowOf(ScienceService.GetAllSciencesDS(), article.Id);
         Assert.Equal(("高血压防治", "2021-09-10"), (listed["STitle"], listed["InTime"]));
-        Assert.Equal("高血压防治", RowOf(ScienceService.GetAllSciencesDS(5), article.Id)["STitle"]);
+        Assert.Equal("高血压防治", RowOf(ScienceService.GetAllSciencesDS(1), article.Id)["STitle"]);
+        Assert.Empty(ScienceService.GetAllSciencesDS(0).Tables[0].Rows);
 
         Assert.Equal(1, ScienceService.DeleteScience(article));
         Assert.Null(ScienceService.GetScienceById(article.Id));
