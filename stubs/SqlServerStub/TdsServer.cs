@@ -189,7 +189,7 @@ public sealed class TdsServer : IDisposable
                 break;
             case 7: // TM_COMMIT_XACT
             case 8: // TM_ROLLBACK_XACT
-                if (txOwner != session) throw new SqlError(3902, "The COMMIT TRANSACTION request has no corresponding BEGIN TRANSACTION.");
+                if (txOwner != session) throw new SqlError(3902, $"The {(request == 7 ? "COMMIT" : "ROLLBACK")} TRANSACTION request has no corresponding BEGIN TRANSACTION.");
                 EndTransaction(session, request == 7);
                 reply.EnvChange((byte)(request == 7 ? 9 : 10), [0], descriptor);
                 break;
