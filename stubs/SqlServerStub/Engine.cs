@@ -55,7 +55,7 @@ public sealed class Engine
 
     public void Transaction(string verb)
     {
-        try { Sqlite(() => { using var cmd = new SqliteCommand(verb, db); return cmd.ExecuteNonQuery(); }); }
+        try { Scalar(verb, []); }
         catch (SqlError) when (verb == "ROLLBACK") { } // nothing left to roll back
     }
 
@@ -223,12 +223,8 @@ public sealed class Engine
         RunSql(output, scope, "CREATE");
         foreach (string column in dateColumns)
             foreach (var (when, suffix) in new[] { ("INSERT", "i"), ($"UPDATE OF \"{column}\"", "u") })
-                Sqlite(() =>
-                {
-                    using var cmd = new SqliteCommand($"CREATE TRIGGER \"tds_{table}_{column}_{suffix}\" AFTER {when} ON \"{table}\" " +
-                        $"WHEN NEW.\"{column}\" IS NOT NULL BEGIN UPDATE \"{table}\" SET \"{column}\" = tds_datetime(NEW.\"{column}\") WHERE rowid = NEW.rowid; END", db);
-                    return cmd.ExecuteNonQuery();
-                });
+                Scalar($"CREATE TRIGGER \"tds_{table}_{column}_{suffix}\" AFTER {when} ON \"{table}\" " +
+                    $"WHEN NEW.\"{column}\" IS NOT NULL BEGIN UPDATE \"{table}\" SET \"{column}\" = tds_datetime(NEW.\"{column}\") WHERE rowid = NEW.rowid; END", []);
     }
 
     void RunSql(List<Tok> st, Scope scope, string verb)
@@ -250,8 +246,7 @@ public sealed class Engine
                 }
                 changes = reader.RecordsAffected;
             }
-            if (verb == "INSERT" && changes > 0)
-                using (var last = new SqliteCommand("SELECT last_insert_rowid()", db)) scope.Session.Identity = (long)last.ExecuteScalar();
+            if (verb == "INSERT" && changes > 0) scope.Session.Identity = (long)Scalar("SELECT last_insert_rowid()", []);
             reply.StatementDone(verb is "INSERT" or "UPDATE" or "DELETE" && !scope.Session.NoCount, Math.Max(changes, 0));
             return 0;
         });
@@ -260,14 +255,16 @@ public sealed class Engine
     object Eval(List<Tok> expression, Scope scope)
     {
         var binds = new Dictionary<string, object>();
-        string sql = "SELECT " + Translate(expression, scope, binds);
-        return Sqlite(() =>
-        {
-            using var cmd = Command(sql, binds);
-            object value = cmd.ExecuteScalar();
-            return value is DBNull ? null : value;
-        });
+        return Scalar("SELECT " + Translate(expression, scope, binds), binds);
     }
+
+    // Runs SQLite's own SQL and gives back the first value, null for none or NULL.
+    object Scalar(string sql, Dictionary<string, object> binds) => Sqlite(() =>
+    {
+        using var cmd = Command(sql, binds);
+        object value = cmd.ExecuteScalar();
+        return value is DBNull ? null : value;
+    });
 
     SqliteCommand Command(string sql, Dictionary<string, object> binds)
     {
