@@ -464,6 +464,7 @@ public sealed class Engine
     public static DateTime ParseDateTime(object value) => value switch
     {
         DateTime d => d,
+        string s when string.IsNullOrWhiteSpace(s) => new DateTime(1900, 1, 1), // SQL Server reads '' as 1900-01-01
         string s when DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) => d,
         string s when DateTime.TryParse(s, CultureInfo.CurrentCulture, DateTimeStyles.None, out var d) => d,
         _ => throw new SqlError(241, "Conversion failed when converting date and/or time from character string."),

@@ -164,13 +164,14 @@ public class ServiceTests : DatabaseTest
     [Fact]
     public void OnlineConsultations()
     {
-        Assert.Equal(1, OnLineConsultService.AddOnLineConsult(new OnLineConsult
+        var consult = OnLineConsultService.InsertOnLineConsult(new OnLineConsult
         {
             CName = "赵", Sex = "女", Age = 40, Phone = "139", Email = "", DiseaseTime = "一周", ContinueTime = "三天",
             ConsultTime = "2020-06-01 08:00:00", DiseaseDes = "头痛", Cure = "", IsUse = "0", B1 = "", B2 = "",
-        }));
-        var consult = OnLineConsultService.GetAllOnLineConsults().Single(c => c.CName == "赵");
-        Assert.Equal(("", null), (consult.IsReply, consult.ReplayTime));
+            ReplayDoctor = 0, ReplayTime = "", ReplyContent = "", IsReply = "0",
+        });
+        Assert.Equal(("赵", "0"), (consult.CName, consult.IsReply));
+        Assert.Equal(new DateTime(1900, 1, 1), DateTime.Parse(consult.ReplayTime));
 
         consult.ReplayDoctor = 7;
         consult.ReplayTime = "2020-06-02 09:00:00";
