@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Data;
@@ -50,12 +51,10 @@ namespace DAL
             using(SqlConnection con=GetConn())
             {   
                 SqlCommand comm = new SqlCommand(SQLString, con); 
-                // ExecuteScalar returns null when the statement yields no rows and DBNull when the
-                // first cell is NULL. Unboxing either one with (int), or a boxed bigint or
-                // decimal, throws. The SQL must end with a SELECT whose first column is an int,
-                // for example SELECT CAST(SCOPE_IDENTITY() AS int), because SCOPE_IDENTITY() by
-                // itself returns decimal.
-                int result = (int)comm.ExecuteScalar();
+                // ExecuteScalar returns null when the statement yields no rows, which gives 0, and
+                // DBNull when the first cell is NULL, which throws. A decimal such as
+                // SCOPE_IDENTITY() or a bigint is converted to int.
+                int result = Convert.ToInt32(comm.ExecuteScalar());
                 return result;    
             }
         }

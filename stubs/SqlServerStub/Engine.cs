@@ -290,7 +290,8 @@ public sealed class Engine
             for (int i = 0; i < n; i++) row[i] = reader.IsDBNull(i) ? null : reader.GetValue(i);
             rows.Add(row);
         }
-        var kinds = Enumerable.Range(0, n).Select(i => KindOf(declared[i], rows.Select(r => r[i]))).ToArray();
+        // @@IDENTITY and SCOPE_IDENTITY() are numeric(38,0) on SQL Server, so a column that is one of them alone is too.
+        var kinds = Enumerable.Range(0, n).Select(i => names[i] == IdentityKey ? Kind.Decimal : KindOf(declared[i], rows.Select(r => r[i]))).ToArray();
         try
         {
             reply.Columns(names, kinds);
@@ -429,12 +430,14 @@ public sealed class Engine
     static string Bind(string name, Scope scope, Dictionary<string, object> binds)
     {
         object value;
-        if (NoCase.Equals(name, "@@IDENTITY")) value = scope.Session.Identity;
-        else if (!scope.Vars.TryGetValue(name, out value)) throw Undeclared(name);
         string key = "@_" + name.TrimStart('@').ToLowerInvariant();
+        if (NoCase.Equals(name, "@@IDENTITY")) (value, key) = (scope.Session.Identity, IdentityKey);
+        else if (!scope.Vars.TryGetValue(name, out value)) throw Undeclared(name);
         binds[key] = value;
         return key;
     }
+
+    const string IdentityKey = "@__identity";
 
     static SqlError Undeclared(string name) => new(137, $"Must declare the scalar variable \"{name}\".");
 

@@ -221,7 +221,7 @@ public sealed class SqlError(int number, string message) : Exception(message)
 }
 
 /// <summary>How a value goes over the wire: the column and output parameter types the stand-in sends.</summary>
-public enum Kind { Int, BigInt, Float, Text, DateTime }
+public enum Kind { Int, BigInt, Float, Text, DateTime, Decimal }
 
 public sealed record RpcArg(string Name, object Value, bool IsDefault, bool Output, Kind Kind);
 
@@ -454,6 +454,7 @@ public sealed class Reply
             case Kind.BigInt: w.Write(new byte[] { 0x26, 8 }); break;
             case Kind.Float: w.Write(new byte[] { 0x6D, 8 }); break;
             case Kind.DateTime: w.Write(new byte[] { 0x6F, 8 }); break;
+            case Kind.Decimal: w.Write(new byte[] { 0x6A, 17, 38, 0 }); break; // decimal(38,0)
             default: w.Write([0xE7, 0xFF, 0xFF, .. Collation]); break; // nvarchar(max)
         }
     }
@@ -470,6 +471,13 @@ public sealed class Reply
             case Kind.Int: w.Write((byte)4); w.Write(Convert.ToInt32(value)); break;
             case Kind.BigInt: w.Write((byte)8); w.Write(Convert.ToInt64(value)); break;
             case Kind.Float: w.Write((byte)8); w.Write(Convert.ToDouble(value)); break;
+            case Kind.Decimal:
+                long whole = Convert.ToInt64(value);
+                w.Write((byte)17);
+                w.Write((byte)(whole < 0 ? 0 : 1)); // sign, 1 for positive
+                w.Write((ulong)Math.Abs(whole));
+                w.Write(0UL);
+                break;
             case Kind.DateTime:
                 var d = Engine.ParseDateTime(value);
                 w.Write((byte)8);

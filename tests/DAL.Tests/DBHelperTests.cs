@@ -43,8 +43,10 @@ END");
     [Fact]
     public void DirectSql()
     {
-        int id = DBHelper.ExecSql("INSERT Limit (LimitName, ParentId, ToPage) VALUES ('sql', 0, 'a.aspx'); SELECT CAST(SCOPE_IDENTITY() AS int)");
+        int id = DBHelper.ExecSql("INSERT Limit (LimitName, ParentId, ToPage) VALUES ('sql', 0, 'a.aspx'); SELECT SCOPE_IDENTITY()");
         string byId = "FROM Limit WHERE LimitId = " + id;
+
+        Assert.Equal(0, DBHelper.ExecSql("UPDATE Limit SET ToPage = 'a.aspx' WHERE LimitId = " + id));
 
         Assert.Equal(1, DBHelper.Exec("UPDATE Limit SET ToPage = 'b.aspx' WHERE LimitId = " + id));
         Assert.Equal("b.aspx", DBHelper.QueryGetFirstLine("SELECT ToPage " + byId));
