@@ -139,7 +139,7 @@ using Models;namespace DAL
 				SqlParameter[] sqlParams = new SqlParameter[] {
 				new SqlParameter("@Id",doctor.Id)
                 ,new SqlParameter("@DName",doctor.DName)
-                ,new SqlParameter("@Sex",doctor.Sex)
+                ,new SqlParameter("@Sex",doctor.Sex == "男" ? "1" : doctor.Sex == "女" ? "0" : doctor.Sex) // the label GetDoctorById gives goes back as its code
                 ,new SqlParameter("@H_Offic_Id",doctor.H_Offic_Id)
                 ,new SqlParameter("@Duty",doctor.Duty)
                 ,new SqlParameter("@Position",doctor.Position)

@@ -238,6 +238,8 @@ namespace DAL
                 using (SqlCommand cmd = new SqlCommand(sqlStr, con))
                 {
                     cmd.Parameters.AddRange(param);
+                    // SqlClient leaves out a parameter whose value is null; DBNull sends NULL.
+                    foreach (SqlParameter p in param) if (p.Value == null) p.Value = DBNull.Value;
                     return cmd.ExecuteScalar();
                 }
             }
@@ -293,6 +295,7 @@ namespace DAL
                 using (SqlCommand cmd = new SqlCommand(sqlStr, con))
                 {
                     cmd.Parameters.AddRange(param);
+                    foreach (SqlParameter p in param) if (p.Value == null) p.Value = DBNull.Value;
                     using (SqlTransaction tran = con.BeginTransaction())
                     {
                         cmd.Transaction = tran;

@@ -219,9 +219,9 @@ namespace DAL
 					h_Offic.ImgURL = dtb.Rows[0]["ImgURL"] == DBNull.Value ? "" : (string)dtb.Rows[0]["ImgURL"];
 					h_Offic.ViewUser = dtb.Rows[0]["ViewUser"] == DBNull.Value ? 0 : (int)dtb.Rows[0]["ViewUser"];
 					h_Offic.InUser = dtb.Rows[0]["InUser"] == DBNull.Value ? 0 : (int)dtb.Rows[0]["InUser"];
-					// The single-row reader cuts InTime down to its date part as "yyyy-MM-dd",
-					// e.g. 2020-03-05 14:30 becomes "2020-03-05".
-					h_Offic.InTime = dtb.Rows[0]["InTime"] == DBNull.Value ? null : Convert.ToDateTime(dtb.Rows[0]["InTime"]).ToString("yyyy-MM-dd");
+					// The single-row reader writes InTime as "yyyy-MM-dd HH:mm:ss", e.g.
+					// "2020-03-05 14:30:00", so saving the instance back keeps the time of day.
+					h_Offic.InTime = dtb.Rows[0]["InTime"] == DBNull.Value ? null : Convert.ToDateTime(dtb.Rows[0]["InTime"]).ToString("yyyy-MM-dd HH:mm:ss");
 					h_Offic.IsUse = dtb.Rows[0]["IsUse"] == DBNull.Value ? "" : (string)dtb.Rows[0]["IsUse"];
 					h_Offic.B1 = dtb.Rows[0]["B1"] == DBNull.Value ? "" : (string)dtb.Rows[0]["B1"];
 					h_Offic.B2 = dtb.Rows[0]["B2"] == DBNull.Value ? "" : (string)dtb.Rows[0]["B2"];

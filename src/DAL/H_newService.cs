@@ -259,10 +259,10 @@ namespace DAL
                     h_new.IsNew = dt.Rows[0]["IsNew"] == DBNull.Value ? "" : (string)dt.Rows[0]["IsNew"];
                     h_new.ViewUser = dt.Rows[0]["ViewUser"] == DBNull.Value ? 0 : (int)dt.Rows[0]["ViewUser"];
                     h_new.InUser = dt.Rows[0]["InUser"] == DBNull.Value ? 0 : (int)dt.Rows[0]["InUser"];
-                    // Here InTime is cut to a date such as 2020-05-03, while the list readers keep
-                    // the full DateTime.ToString() text with time and culture format, so the same
-                    // row can show two different InTime strings.
-                    h_new.InTime = dt.Rows[0]["InTime"] == DBNull.Value ? null : Convert.ToDateTime(dt.Rows[0]["InTime"]).ToString("yyyy-MM-dd");
+                    // Here InTime is written as 2020-05-03 14:30:00, while the list readers use the
+                    // DateTime.ToString() text with the culture's format, so the same row can show
+                    // two different InTime strings.
+                    h_new.InTime = dt.Rows[0]["InTime"] == DBNull.Value ? null : Convert.ToDateTime(dt.Rows[0]["InTime"]).ToString("yyyy-MM-dd HH:mm:ss");
                     h_new.IsUse = dt.Rows[0]["IsUse"] == DBNull.Value ? "" : (string)dt.Rows[0]["IsUse"];
                     h_new.B1 = dt.Rows[0]["B1"] == DBNull.Value ? "" : (string)dt.Rows[0]["B1"];
                     h_new.B2 = dt.Rows[0]["B2"] == DBNull.Value ? "" : (string)dt.Rows[0]["B2"];

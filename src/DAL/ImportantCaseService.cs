@@ -23,8 +23,7 @@ namespace DAL
 VALUES (@ITitle, @Description, @ViewUser, @InUser, @InTime, @IsUse, @B1, @B2)";
             try
             {
-                // Null string properties must be set before the call, because a null parameter
-                // value sends no value and the command then fails.
+                // Null string properties are stored as NULL: DBHelper sends them as DBNull.Value.
                 SqlParameter[] parameters =
                 {
                    new SqlParameter("@ITitle", importantCase.ITitle),

@@ -24,8 +24,7 @@ namespace DAL
 VALUES (@STitle, @SubHead, @Description, @ViewUser, @InUser, @InTime, @IsUse, @B1, @B2)";
             try
             {
-                // A null string property passed to SqlParameter sends no value, so the command
-                // fails unless the property is set or replaced with DBNull.Value.
+                // A null string property is stored as NULL: DBHelper sends it as DBNull.Value.
                 SqlParameter[] parameters =
                 {
                    new SqlParameter("@STitle", science.STitle),

@@ -22,12 +22,17 @@ public class ServiceTests : DatabaseTest
         });
         Assert.Equal(("男", "骨科"), (doctor.Sex, doctor.H_Offic.OName));
 
-        doctor.Sex = "0";
         doctor.Duty = "主任";
         Assert.Equal(1, DoctorService.ModifyDoctor(doctor));
-        Assert.Equal("女", DoctorService.GetDoctorById(doctor.Id).Sex);
+        Assert.Equal("男", DoctorService.GetDoctorById(doctor.Id).Sex);
+        doctor.Sex = "0";
+        doctor.InTime = null;
+        Assert.Equal(1, DoctorService.ModifyDoctor(doctor));
+        var female = DoctorService.GetDoctorById(doctor.Id);
+        Assert.Equal("女", female.Sex);
+        Assert.Equal(1, DoctorService.ModifyDoctor(female));
         var found = DoctorService.GetDoctorByName("李");
-        Assert.Equal(("主任", "0", "骨科"), (found.Duty, found.Sex, found.H_Offic.OName));
+        Assert.Equal(("主任", "0", "骨科", null), (found.Duty, found.Sex, found.H_Offic.OName, found.InTime));
         Assert.Contains(DoctorService.GetAllDoctors(), d => d.Id == doctor.Id && d.DName == "李明");
         var listed = RowOf(DoctorService.GetAllDoctorsDS(), doctor.Id);
         Assert.Equal(("img/li.jpg", "骨科"), (listed["ImgURL"], listed["OName"]));
@@ -41,11 +46,17 @@ public class ServiceTests : DatabaseTest
     public void Departments()
     {
         var office = H_OfficService.InsertH_Offic(Office("内科"));
-        Assert.Equal("2020-03-05", office.InTime);
+        Assert.Equal("2020-03-05 14:30:00", office.InTime);
 
         office.OName = "心内科";
         Assert.Equal(1, H_OfficService.ModifyH_Offic(office));
+        Assert.Equal("2020-03-05 14:30:00", H_OfficService.GetH_OfficById(office.Id).InTime);
         Assert.Contains(H_OfficService.GetAllH_Offics(), o => o.Id == office.Id && o.OName == "心内科");
+        office.InTime = null;
+        Assert.Equal(1, H_OfficService.ModifyH_Offic(office));
+        Assert.Null(H_OfficService.GetH_OfficById(office.Id).InTime);
+        Assert.Equal(1, H_OfficService.AddH_Offic(new H_Offic { OName = "不完整" }));
+        Assert.Equal(DBNull.Value, DBHelper.QueryGetFirstLine("SELECT Description FROM H_Offic WHERE OName = '不完整'"));
 
         Assert.Equal(1, H_OfficService.DeleteH_OfficById(office.Id));
         Assert.DoesNotContain(H_OfficService.GetAllH_Offics(), o => o.Id == office.Id);
@@ -64,6 +75,7 @@ public class ServiceTests : DatabaseTest
 
         news.Title = "院内新闻";
         Assert.Equal(1, H_newService.ModifyH_new(news));
+        Assert.Equal("2022-03-04 05:06:07", H_newService.GetH_newById(news.Id).InTime);
         var listed = RowOf(H_newService.GetAllH_newsDS("1"), news.Id);
         Assert.Equal(("院内新闻", "2022-03-04"), (listed["Title"], listed["InTime"]));
         Assert.Empty(H_newService.GetAllH_newsDS("0").Tables[0].Select("Id = " + news.Id));
@@ -105,8 +117,9 @@ public class ServiceTests : DatabaseTest
         });
 
         detail.Phone = "010-5678";
+        detail.InTime = null;
         Assert.Equal(1, HospitalDetailService.ModifyHospitalDetail(detail));
-        Assert.Contains(HospitalDetailService.GetAllHospitalDetails(), d => d.Id == detail.Id && d.Phone == "010-5678");
+        Assert.Contains(HospitalDetailService.GetAllHospitalDetails(), d => d.Id == detail.Id && d.Phone == "010-5678" && d.InTime == null);
 
         Assert.Equal(1, HospitalDetailService.DeleteHospitalDetail(detail));
         Assert.Null(HospitalDetailService.GetHospitalDetailById(detail.Id));
@@ -128,7 +141,7 @@ public class ServiceTests : DatabaseTest
     [Fact]
     public void BackOfficeUsers()
     {
-        var user = HospitalUserService.InsertHospitalUser(new HospitalUser { UserName = "admin", Pwd = "secret", LoginNum = 0, LastLoginTime = "2020-01-01", IsUse = "1", B1 = "", B2 = "" });
+        var user = HospitalUserService.InsertHospitalUser(new HospitalUser { UserName = "admin", Pwd = "secret", LoginNum = 0, IsUse = "1" });
 
         Assert.Equal(user.Id, HospitalUserService.AdminLogin("admin", "secret").Single().Id);
         Assert.Empty(HospitalUserService.AdminLogin("admin", "wrong"));
@@ -139,7 +152,8 @@ public class ServiceTests : DatabaseTest
 
         user.LoginNum = 3;
         Assert.Equal(1, HospitalUserService.ModifyHospitalUser(user));
-        Assert.Equal(3, HospitalUserService.GetAllHospitalUsers().Single(u => u.Id == user.Id).LoginNum);
+        var stored = HospitalUserService.GetAllHospitalUsers().Single(u => u.Id == user.Id);
+        Assert.Equal((3, null), (stored.LoginNum, stored.LastLoginTime));
 
         Assert.Equal(1, HospitalUserService.DeleteHospitalUser(user));
         Assert.Empty(HospitalUserService.AdminLogin("admin", "secret"));
@@ -164,12 +178,16 @@ public class ServiceTests : DatabaseTest
     [Fact]
     public void OnlineConsultations()
     {
-        var consult = OnLineConsultService.InsertOnLineConsult(new OnLineConsult
+        OnLineConsult Consult(string replayTime) => OnLineConsultService.InsertOnLineConsult(new OnLineConsult
         {
             CName = "赵", Sex = "女", Age = 40, Phone = "139", Email = "", DiseaseTime = "一周", ContinueTime = "三天",
             ConsultTime = "2020-06-01 08:00:00", DiseaseDes = "头痛", Cure = "", IsUse = "0", B1 = "", B2 = "",
-            ReplayDoctor = 0, ReplayTime = "", ReplyContent = "", IsReply = "0",
+            ReplayDoctor = 0, ReplayTime = replayTime, ReplyContent = "", IsReply = "0",
         });
+        var unanswered = Consult(null);
+        Assert.Null(unanswered.ReplayTime);
+        OnLineConsultService.DeleteOnLineConsult(unanswered);
+        var consult = Consult("");
         Assert.Equal(("赵", "0"), (consult.CName, consult.IsReply));
         Assert.Equal(new DateTime(1900, 1, 1), DateTime.Parse(consult.ReplayTime));
 
@@ -216,6 +234,9 @@ public class ServiceTests : DatabaseTest
         Assert.Equal(("高血压防治", "2021-09-10"), (listed["STitle"], listed["InTime"]));
         Assert.Equal("高血压防治", RowOf(ScienceService.GetAllSciencesDS(1), article.Id)["STitle"]);
         Assert.Empty(ScienceService.GetAllSciencesDS(0).Tables[0].Rows);
+        article.InTime = null;
+        Assert.Equal(1, ScienceService.ModifyScience(article));
+        Assert.Null(ScienceService.GetScienceById(article.Id).InTime);
 
         Assert.Equal(1, ScienceService.DeleteScience(article));
         Assert.Null(ScienceService.GetScienceById(article.Id));
